@@ -239,6 +239,7 @@ public partial class Slot : Singleton<Slot>
         SlotDefine.Instance.FREESPIN_SPEED       = m_resources.Free_Speed;
         SlotDefine.Instance.DelaySpinTime        = m_resources.DelaySpinTime;
         SlotDefine.Instance.UsingTutorialMode    = m_resources.UsingTutorialMode;
+        SlotDefine.Instance.UsingFreeSpinMode    = m_resources.UsingFreeSpinMode;
        
 
         UI_SlotFrame.Instance.Init(m_resources.m_prefabReelBox,
@@ -422,7 +423,7 @@ public partial class Slot : Singleton<Slot>
     }
     System.Collections.IEnumerator DowoloadTable( string fileName , Action<string /* fileName */, string /* text */> callback )
     {
-        string s3_url = "https://tables.example/slot-game/";
+        string s3_url = main.TableUrl;
         if (main.UsingDevMode)
         {
             s3_url = s3_url + "test/" + fileName + ".txt";
@@ -475,6 +476,7 @@ public partial class Slot : Singleton<Slot>
     void Awake()
     {
         eventFreeSpinMode  = GetComponent<EventFreeSpinMode>();
+        eventBonusGame     = GetComponent<EventBonusGame>();
         skillChangeVertical = gameObject.AddComponent<SkillChangeVertical>();
         skillChangeRandom   = gameObject.AddComponent<SkillChangeRandom>();
         eventFreezingSymbol = gameObject.AddComponent<EventFreezingSymbol>();
@@ -1168,6 +1170,7 @@ public partial class Slot : Singleton<Slot>
 
             // 특정 slot mode라면 프리스핀 모드
             yield return DoFreeSpinMode(retry_event);
+            yield return DoBonusGame();
 
             // 프리스핀모드 시작했다면 이슬롯 종료
             if (eventFreeSpinMode.IsStartFreeSpinMode)

@@ -1,0 +1,2 @@
+// Stand-in for the DOTween plug-in: Slot.cs only names its namespace.
+namespace DG.Tweening { }
