@@ -117,12 +117,12 @@ public class ReelElement
     // Takes the next reel's symbols; with no next reel, draws new ones.
     public void ShiftFrom(ReelElement next)
     {
-        if (next == null) ResetReel();
-        else for (int y = 0; y < m_symbols.Length; ++y)
+        for (int y = 0; next != null && y < m_symbols.Length; ++y)
         {
             m_symbols[y].m_symbolName = next.m_symbols[y].m_symbolName;
             m_symbols[y].IsLinkSymbol = next.m_symbols[y].IsLinkSymbol;
         }
+        if (next == null) ResetReel();
         FirstAddSymbol(m_ReelIndex, m_bFreeSpin, null);
     }
 }
