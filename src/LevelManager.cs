@@ -24,7 +24,7 @@ public class LevelManager : Singleton<LevelManager>
     public void CreateTable(string text)
     {
         m_table = new LevelTables();
-        m_table.Load(text);
+        if (m_table.Load(text) == false) m_table = null;
     }
 
     public void OnButton_MaxBet() { lineBet = cur_level_table.max_bet; }

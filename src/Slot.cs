@@ -388,7 +388,7 @@ public partial class Slot : Singleton<Slot>
 
 
         PayOutTables table = new PayOutTables();
-        table.Load(text);
+        if (table.Load(text) == false) return;
         table.table_id = fileName;
 
         // The file name decides the table: names with "_A" become easy, and names with "_B" become
@@ -407,11 +407,11 @@ public partial class Slot : Singleton<Slot>
         if (string.IsNullOrEmpty(text)) return;
 
         m_supplied_table = new SuppliedTables();
-        // Load's result is compared to null, not false. An empty supplied table still replaces the
-        // current one.
-        if (m_supplied_table.Load(text) == null)
+        // A table that fails to load is dropped, so LoadTables falls back to the resource copy.
+        if (m_supplied_table.Load(text) == false)
         {
             Debug.LogError("Failed Load m_SuppliedTable");
+            m_supplied_table = null;
         }
     }
 
@@ -457,18 +457,19 @@ public partial class Slot : Singleton<Slot>
         if (bTimeOutError)
         {
             Debug.LogError("TimeOut");
+            www.Dispose();
             yield break;
         }
 
         if (www.error != null)
         {
             Debug.LogError("Download Failed:" + www.error);
+            www.Dispose();
             yield break;
         }
 
         if (callback != null) callback.Invoke(fileName, www.text);
         Debug.LogWarning("Download Completed:" + s3_url);
-        // Dispose only runs on success. The early exits leave the WWW undisposed.
         www.Dispose();
     }
     
@@ -584,7 +585,7 @@ public partial class Slot : Singleton<Slot>
         {         
             // On the free-spin branch, DoFreeSpinMode's callback sets auto-spin from the event
             // result.
-            UI_DoubleUpMode.Instance.DoCashOutNow();
+            if (UI_DoubleUpMode.Instance != null) UI_DoubleUpMode.Instance.DoCashOutNow();
             
             // 마지막 동전으로 스핀굴릴경우 정산되기 때문에 재차 소모를 해줘야한다
             return JsonTable_SavePath<SaveSlotTable>.Instance.DecreaseCredits(LevelManager.Instance.totalBet);
@@ -875,10 +876,13 @@ public partial class Slot : Singleton<Slot>
         // 더블업이 완료될때까지 기다림
         if (UI_DoubleUpMode.Instance != null)
         {
-            // A double-up still in progress cancels the spin. The credits charged in DoInput are
-            // not given back here.
+            // A double-up still in progress cancels the spin: the bet charged in DoInput is given
+            // back and the button turns on again.
             if (UI_DoubleUpMode.Instance.IsPlaying)
             {
+                if (eventFreeSpinMode.IsFreeSpinMode == false)
+                    JsonTable_SavePath<SaveSlotTable>.Instance.IncreaseCredits(LevelManager.Instance.totalBet);
+                UI_Button_Spin.Instance.SetButtonState(UI_Button_Spin.Button_State.spin);
                 IsPlayingSlotMachine = false;
                 yield break;
             }

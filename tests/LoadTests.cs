@@ -82,9 +82,11 @@ public class LoadTests : Game
                 try
                 {
                     var context = listener.GetContext();
-                    var file = Path.Combine(root, "stubs/tables" + context.Request.Url.AbsolutePath);
-                    context.Response.StatusCode = File.Exists(file) ? 200 : 404;
-                    if (File.Exists(file)) context.Response.OutputStream.Write(File.ReadAllBytes(file));
+                    var path = context.Request.Url.AbsolutePath;
+                    var file = Path.Combine(root, "stubs/tables" + path);
+                    byte[] body = path.StartsWith("/broken/") ? new[] { (byte)'{' } : File.Exists(file) ? File.ReadAllBytes(file) : null;
+                    context.Response.StatusCode = body != null ? 200 : 404;
+                    if (body != null) context.Response.OutputStream.Write(body);
                     context.Response.Close();
                 }
                 catch (HttpListenerException) { }
@@ -100,5 +102,12 @@ public class LoadTests : Game
         Assert.True(Load("slot_normal"));
         Assert.Equal("test@PayOut_A", UI_LabelInfo.Instance.m_release);
         Assert.Equal(800, Slot.GetPayOut("seven", 4));
+
+        // Tables that fail to parse give way to the slot's own.
+        main.TableUrl = "http://127.0.0.1:18734/broken/";
+        Assert.True(Load("slot_normal"));
+        Assert.Equal("PayOut_A", UI_LabelInfo.Instance.m_release);
+        Press(supplied: 0);
+        Assert.All(Names(1), n => Assert.Equal("seven", n));
     }
 }

@@ -83,6 +83,23 @@ public class SpinTests : Game
         Assert.False(Slot.Instance.IsAutoSpin);
         Assert.Equal(UI_Button_Spin.Button_State.spin, UI_Button_Spin.Instance.m_state);
         Assert.Equal(0, Save.TotalSpinCount);
+
+        Load("slot_normal", "{\"Credits\":5}");
+        Object.Destroy(UI_DoubleUpMode.Instance.gameObject);
+        Press();
+        Assert.Equal(UI_Popup.PopupState.Shop_Alarm, UI_Popup.Instance.m_open);
+    }
+
+    [Fact]
+    public void SpinDuringADoubleUpGivesTheBetBack()
+    {
+        Load("slot_normal");
+        UI_DoubleUpMode.Instance.StartCoroutine(UI_DoubleUpMode.Instance.BeginGame(false, false, false, 0));
+        Press();
+        Assert.Equal(1000, Save.Credits);
+        Assert.Equal(0, Save.TotalSpinCount);
+        Assert.True(UI_Button_Spin.Instance.m_bOn);
+        Assert.Equal(UI_Button_Spin.Button_State.spin, UI_Button_Spin.Instance.m_state);
     }
 
     [Fact]
