@@ -49,7 +49,7 @@ public class LevelManager : Singleton<LevelManager>
     {
         Debug.Log("Level up: " + SaveTable.CurLevel);
         if (Singleton<iAudio>.Instance != null) AudioController.Play("level_up");
-        Slot.Instance.ChangePayOutTalbe();
+        Slot.Instance.ChangePayOutTable();
         if (!SlotDefine.DebugFastMode) yield return new WaitForSeconds(1f);
     }
 

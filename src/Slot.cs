@@ -157,7 +157,7 @@ public partial class Slot : Singleton<Slot>
     {
         // A null return, not an empty list, means no match. EventPrevWin depends on that null in
         // its skill checks.
-        var list = ResultSymbolListAll().FindAll(s => s.GetSymoblSkill == skill);
+        var list = ResultSymbolListAll().FindAll(s => s.GetSymbolSkill == skill);
 
         if( list.Count == 0 ) return null;
 
@@ -347,7 +347,7 @@ public partial class Slot : Singleton<Slot>
     /// <summary>
     /// 페이테이블 결정하기
     /// </summary>
-    public void ChangePayOutTalbe()
+    public void ChangePayOutTable()
     {
         // In dev mode, picking a table through a Debug_Select method pins it and stops automatic
         // switching.
@@ -392,7 +392,7 @@ public partial class Slot : Singleton<Slot>
         table.table_id = fileName;
 
         // The file name decides the table: names with "_A" become easy, and names with "_B" become
-        // hard. The prefix added in DowoloadTable is part of the id.
+        // hard. The prefix added in DownloadTable is part of the id.
         if(table.table_id.Contains("_A") )         
         {
             m_payout_table_easy = table;            
@@ -421,7 +421,7 @@ public partial class Slot : Singleton<Slot>
 
         LevelManager.Instance.CreateTable(text);
     }
-    System.Collections.IEnumerator DowoloadTable( string fileName , Action<string /* fileName */, string /* text */> callback )
+    System.Collections.IEnumerator DownloadTable( string fileName , Action<string /* fileName */, string /* text */> callback )
     {
         string s3_url = main.TableUrl;
         if (main.UsingDevMode)
@@ -436,7 +436,7 @@ public partial class Slot : Singleton<Slot>
         }
 
 
-        Debug.Log("DowoloadTable - " + s3_url);
+        Debug.Log("DownloadTable - " + s3_url);
         WWW www = new WWW(s3_url);        
         // Each download gets 5 seconds. On timeout or error the callback never runs, and the
         // resource table is used instead.
@@ -498,7 +498,7 @@ public partial class Slot : Singleton<Slot>
         if ((m_resources = Resources.Load<SlotResource>(id)) == false)
         {
             Debug.LogErrorFormat("Faild Load SlotResource {0}", id);
-            SingletonLauncher<GoKit.GoMessageBoxNGUI>.Instance.Open(GoKit.GoMessageBoxNGUI.ButtonType.OK, "Oops! [Error:887]", resut =>
+            SingletonLauncher<GoKit.GoMessageBoxNGUI>.Instance.Open(GoKit.GoMessageBoxNGUI.ButtonType.OK, "Oops! [Error:887]", result =>
             {
                 if ( Gokit.Singleton<GoScene>.Instance != null )
                     Gokit.Singleton<GoScene>.Instance.gotoScene(SceneList.menu);
@@ -508,16 +508,16 @@ public partial class Slot : Singleton<Slot>
 
         GoKit.GoWaitingNGUI.BeginLoading();
         // 테이블 로드
-        yield return DowoloadTable( m_resources.PayOutTable_First.name , CompleteDownloadPayOutTable);        
-        yield return DowoloadTable(m_resources.PayOutTable_Second.name , CompleteDownloadPayOutTable);
-        yield return DowoloadTable(m_resources.m_SuppliedTable.name, CompleteDownloadSuppliedTable);
-        yield return DowoloadTable(m_resources.m_LevelTable.name, CompleteDownloadLevelTable);
+        yield return DownloadTable( m_resources.PayOutTable_First.name , CompleteDownloadPayOutTable);        
+        yield return DownloadTable(m_resources.PayOutTable_Second.name , CompleteDownloadPayOutTable);
+        yield return DownloadTable(m_resources.m_SuppliedTable.name, CompleteDownloadSuppliedTable);
+        yield return DownloadTable(m_resources.m_LevelTable.name, CompleteDownloadLevelTable);
         GoKit.GoWaitingNGUI.EndLoading();
         
         if (LoadTables() == false)
         {
             Debug.LogError("Faild LoadTable");
-            SingletonLauncher<GoKit.GoMessageBoxNGUI>.Instance.Open(GoKit.GoMessageBoxNGUI.ButtonType.OK, "Oops! [Error:888]", resut =>
+            SingletonLauncher<GoKit.GoMessageBoxNGUI>.Instance.Open(GoKit.GoMessageBoxNGUI.ButtonType.OK, "Oops! [Error:888]", result =>
             {
                 if (Gokit.Singleton<GoScene>.Instance != null)
                     Gokit.Singleton<GoScene>.Instance.gotoScene(SceneList.menu);
@@ -526,12 +526,12 @@ public partial class Slot : Singleton<Slot>
         }        
         // 심볼 풀 만들기
         m_genericSymbol         = GetComponentInChildren<GenericSymbols>();		
-		// GenericSymbols must be initialised before ChangePayOutTalbe, since SetPayOutTable
+		// GenericSymbols must be initialised before ChangePayOutTable, since SetPayOutTable
 		// reloads its frequencies.
 		m_genericSymbol.Init(id);
 
         //페이테이블을 교체한다.
-        ChangePayOutTalbe();
+        ChangePayOutTable();
 
         // 릴생성 및 준비
         m_reel_manager          = GetComponentInChildren<ReelManager>();		
@@ -677,7 +677,7 @@ public partial class Slot : Singleton<Slot>
     /// <summary>
     /// 오토스핀 BGM
     /// </summary>
-    void BeginBGM( bool IsAutoSpin )
+    void BeginBGM( bool bAutoSpin )
     {
         if (null == Gokit.Singleton<iAudio>.Instance ) return;
 
@@ -685,7 +685,7 @@ public partial class Slot : Singleton<Slot>
         string autoBGM = SlotDefine.Instance.m_stBGM_AutoSpin;
         string freeBGM = SlotDefine.Instance.m_stBGM_FreeSpin;
 
-        if( IsAutoSpin)
+        if( bAutoSpin)
         {
             if( eventFreeSpinMode.IsFreeSpinMode )
             {

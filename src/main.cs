@@ -6,7 +6,7 @@ using UnityEngine;
 public static class main
 {
     public static bool UsingDevMode = false;
-    // Where DowoloadTable fetches the tables; SLOT_TABLE_URL points it at another server.
+    // Where DownloadTable fetches the tables; SLOT_TABLE_URL points it at another server.
     public static string TableUrl = Environment.GetEnvironmentVariable("SLOT_TABLE_URL") ?? "https://tables.example/slot-game/";
 
     public static void SetEnvironment() { Debug.Log("SetEnvironment dev:" + UsingDevMode); }
