@@ -208,16 +208,12 @@ public partial class Slot : Singleton<Slot>
     public static Symbol FindPaySymbol(PayLineIndex index)
     {
         var reel = Instance.m_reel_manager.GetReel(index.x);
-        var symbol = reel.FindPaySymbol(index.y);
-        if( symbol == null ) return null;
-        return symbol;
+        return reel.FindPaySymbol(index.y);
     }
     public static Symbol FindPayLinkSymbol(int x, int y)
     {
         var reel = Instance.m_reel_manager.GetReel(x);
-        var symbol = reel.FindPayLinkSymbol(y);
-        if (symbol == null) return null;
-        return symbol;
+        return reel.FindPayLinkSymbol(y);
     }
     public static Symbol ChangeSymbol(Symbol target , SymbolInfo.SymbolName symbolName , bool bEffect )
     {
@@ -583,8 +579,6 @@ public partial class Slot : Singleton<Slot>
         }
         else
         {         
-            // On the free-spin branch, DoFreeSpinMode's callback sets auto-spin from the event
-            // result.
             if (UI_DoubleUpMode.Instance != null) UI_DoubleUpMode.Instance.DoCashOutNow();
             
             // 마지막 동전으로 스핀굴릴경우 정산되기 때문에 재차 소모를 해줘야한다
@@ -832,9 +826,6 @@ public partial class Slot : Singleton<Slot>
     {
         EndBGM();
 
-        var result_all = ResultSymbolListAll();
-        
-        
         // 레벨업 연출
         if (bLevelUp)
         {
